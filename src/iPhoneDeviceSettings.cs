@@ -1,0 +1,29 @@
+using UnityEngine;
+
+[System.Serializable]
+public enum ConstraintAxis
+{
+	X,
+	Y,
+	Z
+}
+
+[System.Serializable]
+public enum ControlState
+{
+	WaitingForFirstTouch,
+	WaitingForSecondTouch,
+	MovingCharacter,
+	WaitingForMovement,
+	ZoomingCamera,
+	RotatingCamera,
+	WaitingForNoFingers
+}
+
+[System.Serializable]
+public class iPhoneDeviceSettings : MonoBehaviour {
+	/// <summary>
+	/// -1 equals SleepTimeout.NeverSleep, so the screen stays on while the app runs.
+	/// </summary>
+	public virtual void Awake () { Screen.sleepTimeout = (-1); }
+}
