@@ -28,7 +28,6 @@ public class Mainmenu : MonoBehaviour {
 		// lines throw.
 		scriptInfo=(AguantaInfo)objetoinfo.GetComponent("AguantaInfo");
 	
-		music.Play();
 		StartMusic();
 		AnimateLogo();
 	}
