@@ -8,17 +8,17 @@ using System.Reflection;
 using UnityEngine;
 
 public static class Host {
-	public const float GoalLine = 5;
+	const float GoalLine = 5;
 	static readonly string[] buttons = { "buttonPlay", "buttonOptions", "buttonHow", "buttonGameCenter" };
-	static readonly HashSet<Component> started = new HashSet<Component>();
-	static readonly List<(IEnumerator routine, float at)> coroutines = new List<(IEnumerator, float)>();
+	static readonly HashSet<Component> started = new();
+	static readonly List<(IEnumerator routine, float at)> coroutines = new();
 	static readonly AudioClip whistle = new AudioClip { name = "silbato" };
 
 	// Each clip's events, as the clip assets hold them: time, method, argument.
-	public static readonly Dictionary<string, (float time, string method, object argument)[]> events = new Dictionary<string, (float, string, object)[]> {
-		["animCountdown"] = new (float, string, object)[] { (0, "SetTextureTo", 0), (1, "SetTextureTo", 1), (2, "SetTextureTo", 2), (2.9f, "PlayAudio", whistle), (3, "SetToDone", null) },
-		["animShooterRun"] = new (float, string, object)[] { (0, "UpdateAnimation", null), (0.2f, "ShowBall", null), (1.4f, "HideBall", null), (1.5f, "ShootOnce", null) },
-		["animGlassCrack"] = new (float, string, object)[] { (1, "Destroy", null) },
+	static readonly Dictionary<string, (float time, string method, object argument)[]> events = new() {
+		["animCountdown"] = [(0, "SetTextureTo", 0), (1, "SetTextureTo", 1), (2, "SetTextureTo", 2), (2.9f, "PlayAudio", whistle), (3, "SetToDone", null)],
+		["animShooterRun"] = [(0, "UpdateAnimation", null), (0.2f, "ShowBall", null), (1.4f, "HideBall", null), (1.5f, "ShootOnce", null)],
+		["animGlassCrack"] = [(1, "Destroy", null)],
 	};
 
 	public static int Main(string[] args) {
@@ -30,9 +30,7 @@ public static class Host {
 			LoadMenu();
 			Run(2);
 			if (word == "skip") {
-				Input.touches = new[] { new Touch { tapCount = 2 } };
-				Step();
-				Input.touches = new Touch[0];
+				Touch(2);
 				var camera = GameObject.Find("MenuCamera");
 				Console.WriteLine($"animMainMenuCamera time {camera.GetComponent<Animation>()["animMainMenuCamera"].time}, music timeSamples {camera.GetComponent<AudioSource>().timeSamples}");
 			} else Click(word);
@@ -59,7 +57,7 @@ public static class Host {
 			ball ??= GameObject.scene.FirstOrDefault(g => g.GetComponent<BallController>() != null);
 			if (ball && !hit && ball.transform.position.z <= GoalLine) {
 				hit = true;
-				foreach (var n in word == "goal" ? new[] { "Goal" } : word == "save" ? new[] { "Glove", "Ground" } : new[] { "Out" }) Collide(ball, n);
+				foreach (var n in word == "goal" ? ["Goal"] : word == "save" ? new[] { "Glove", "Ground" } : ["Out"]) Collide(ball, n);
 			}
 		}
 		Run(1.5f);
@@ -69,7 +67,7 @@ public static class Host {
 	public static void Collide(GameObject ball, string name) {
 		var collider = GameObject.Find(name).GetComponent<Collider>();
 		if (name == "Out") Send(ball, "OnTriggerEnter", collider);
-		else Send(ball, "OnCollisionEnter", new Collision { collider = collider, contacts = new[] { new ContactPoint { point = ball.transform.position } } });
+		else Send(ball, "OnCollisionEnter", new Collision { collider = collider, contacts = [new ContactPoint { point = ball.transform.position }] });
 	}
 
 	public static void Click(string button) {
@@ -77,6 +75,12 @@ public static class Host {
 		Input.mouseDown = true;
 		Step();
 		Input.mouseDown = false;
+	}
+
+	public static void Touch(int tapCount) {
+		Input.touches = [new Touch { tapCount = tapCount }];
+		Step();
+		Input.touches = [];
 	}
 
 	public static void Run(float seconds) {
@@ -188,7 +192,7 @@ public static class Host {
 		ball.AddComponent<AudioSource>();
 		var ballController = ball.AddComponent<BallController>();
 		ballController.swerveAmount = 10;
-		ballController.glassCrack = new[] { Crack("GlassCrack1"), Crack("GlassCrack2") };
+		ballController.glassCrack = [Crack("GlassCrack1"), Crack("GlassCrack2")];
 		ballController.gloveSound = Asset<AudioClip>("gloveSound");
 		ballController.ballSound = Asset<AudioClip>("ballSound");
 		ballController.glassSound = Asset<AudioClip>("glassSound");
@@ -222,7 +226,7 @@ public static class Host {
 		for (int i = 0; i < 3; i++) Obj("Flag", i * 4 - 4, 8, 30, tag: "Flag").AddComponent<Renderer>().sharedMaterial = flagMaterial;
 		Obj("FlagManager").AddComponent<FlagManager>().flagTextures = Textures("bandera1", "bandera2", "bandera3");
 		for (int i = 0; i < 4; i++) Obj("TorchPosition", i * 10 - 15, 5, 40, tag: "TorchPosition");
-		Obj("TorchManager").AddComponent<TorchManager>().torches = new[] { Prefab(Obj("Antorcha")), Prefab(Obj("AntorchaAzul")) };
+		Obj("TorchManager").AddComponent<TorchManager>().torches = [Prefab(Obj("Antorcha")), Prefab(Obj("AntorchaAzul"))];
 		var settings = Obj("Settings");
 		settings.AddComponent<iPhoneDeviceSettings>();
 		settings.AddComponent<TimeSpeedController>();

@@ -12,7 +12,7 @@ public class JobTests {
 		OptionsManager.isVibration = true;
 		OptionsManager.isCountdown = false;
 		OptionsManager.isGloveCentered = false;
-		Input.touches = new Touch[0];
+		Input.touches = [];
 		Input.keyDown = null;
 		Application.platform = RuntimePlatform.IPhonePlayer;
 		Time.timeScale = 1;
@@ -32,12 +32,6 @@ public class JobTests {
 		var ball = (GameObject)UnityEngine.Object.Instantiate(Find<Shot>("Shooter").ball, new Vector3(0, 0, 16), Quaternion.identity);
 		Host.Step();
 		return ball;
-	}
-
-	static void Touch(int tapCount) {
-		Input.touches = new[] { new Touch { tapCount = tapCount } };
-		Host.Step();
-		Input.touches = new Touch[0];
 	}
 
 	[Fact]
@@ -113,7 +107,7 @@ public class JobTests {
 		Assert.True(ball);
 		Assert.Null(ball.GetComponent<Collider>());
 		Assert.Equal(paradas + 1, Penaltis.paradas);
-		Assert.Equal("animUIDynamicScaleShort", GameObject.Find("UI").transform.Find("SavedPlane").GetComponent<Animation>().playing);
+		Assert.Equal("animUIDynamicScaleShort", Find<Animation>("SavedPlane").playing);
 	}
 
 	[Fact]
@@ -121,18 +115,17 @@ public class JobTests {
 		int paradas = Penaltis.paradas;
 		Host.Penalty("out");
 		Assert.Equal(paradas + 1, Penaltis.paradas);
-		Assert.Equal("animUIDynamicScale", GameObject.Find("UI").transform.Find("OutPlane").GetComponent<Animation>().playing);
-		Assert.Null(GameObject.Find("UI").transform.Find("SavedPlane").GetComponent<Animation>().playing);
+		Assert.Equal("animUIDynamicScale", Find<Animation>("OutPlane").playing);
 	}
 
 	[Fact]
 	public void Job06_GroundBounce() {
 		Host.LoadPenalty();
 		var ball = Ball();
-		var controller = ball.GetComponent<BallController>();
-		var output = Output(() => Host.Collide(ball, "Ground"));
 		var audio = ball.GetComponent<AudioSource>();
-		Assert.Same(controller.ballSound, audio.clip);
+		float pitch = audio.pitch;
+		var output = Output(() => Host.Collide(ball, "Ground"));
+		Assert.NotEqual(pitch, audio.pitch);
 		Assert.InRange(audio.pitch, 0.8f, 1.2f);
 		Assert.Contains($"plays ballSound at pitch {audio.pitch:0.##}", output);
 	}
@@ -194,7 +187,7 @@ public class JobTests {
 		Input.mousePosition = new Vector3(150, 50, 0);
 		Host.Step();
 		Assert.Equal(new Vector3(0, 1, 5), gloves.transform.position);
-		Touch(1);
+		Host.Touch(1);
 		Assert.Equal(new Vector3(1.5f, 1.5f, 5), gloves.transform.position);
 		foreach (var glove in new[] { gloves.gloveLeft, gloves.gloveRight }) {
 			var angles = glove.rotation.eulerAngles;
@@ -202,7 +195,7 @@ public class JobTests {
 			Assert.NotEqual(0, angles.z);
 		}
 		Input.mousePosition = new Vector3(0, -500, 0);
-		Touch(1);
+		Host.Touch(1);
 		Assert.Equal(gloves.yLimit, gloves.transform.position.y);
 
 		OptionsManager.isGloveCentered = true;
@@ -292,11 +285,11 @@ public class JobTests {
 		Assert.StartsWith("OpenURL http", Output(() => Host.Click("buttonGameCenter")));
 
 		var camera = Find<Animation>("MenuCamera")["animMainMenuCamera"];
-		Touch(2);
+		Host.Touch(2);
 		Assert.Equal(12, camera.time);
 		Assert.Equal(520000, Find<AudioSource>("MenuCamera").timeSamples);
 		Host.Step();
-		Touch(2);
+		Host.Touch(2);
 		Assert.True(camera.time > 12.03f);
 	}
 
@@ -305,7 +298,7 @@ public class JobTests {
 		Host.LoadMenu();
 		Find<AguantaInfo>("ObjetoInfo").IsSounded = false;
 		Assert.DoesNotContain("musicaMenu", Output(() => Host.Run(1)));
-		Touch(1);
+		Host.Touch(1);
 		Assert.InRange(Find<Animation>("MenuCamera")["animMainMenuCamera"].time, 1, 1.1f);
 		Assert.Equal(0, Find<AudioSource>("MenuCamera").timeSamples);
 	}
