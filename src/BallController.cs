@@ -71,7 +71,8 @@ public class BallController : MonoBehaviour {
 	    		
 				uiTransform.Find("SavedPlane").GetComponent<Animation>().Play("animUIDynamicScaleShort");
 				
-		    	savedCounter = Time.time;
+		    	// Reported once: the timeout does not fire again for this ball.
+		    	savedCounter = float.PositiveInfinity;
 			}
 
 	    }

@@ -3,8 +3,8 @@ using UnityEngine;
 [System.Serializable]
 public class TimeSpeedController : MonoBehaviour {
 	public virtual void Update () {
-		// Editor only. Each press steps timeScale by 1, and KeypadMultiply resets it to normal
-		// speed.
+		// Editor only. Each press steps timeScale by 1, not below 0, and KeypadMultiply resets it to
+		// normal speed.
 		if( Application.platform == RuntimePlatform.WindowsEditor ||  Application.platform == RuntimePlatform.OSXEditor ) {
 			if(Input.GetKeyDown(KeyCode.KeypadPlus)) {
 				Time.timeScale += 1;
@@ -12,7 +12,7 @@ public class TimeSpeedController : MonoBehaviour {
 			}
 		
 			else if(Input.GetKeyDown(KeyCode.KeypadMinus)) {
-				Time.timeScale -= 1;
+				Time.timeScale = Mathf.Max(0, Time.timeScale - 1);
 				Debug.Log("Current Timescale: " + Time.timeScale);
 			}
 		

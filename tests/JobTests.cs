@@ -97,6 +97,7 @@ public class JobTests {
 	public void Job04_SaveByTheGloveOrByTheTimeout() {
 		Host.LoadPenalty();
 		var ball = Ball();
+		GameObject.Find("Shooter").SetActive(false);
 		int paradas = Penaltis.paradas;
 		var output = Output(() => Host.Collide(ball, "Glove"));
 		Assert.Equal("animGloveWobble", Find<Animation>("Glove").playing);
@@ -108,6 +109,8 @@ public class JobTests {
 		Assert.Null(ball.GetComponent<Collider>());
 		Assert.Equal(paradas + 1, Penaltis.paradas);
 		Assert.Equal("animUIDynamicScaleShort", Find<Animation>("SavedPlane").playing);
+		Host.Run(2.1f);
+		Assert.Equal(paradas + 1, Penaltis.paradas);
 	}
 
 	[Fact]

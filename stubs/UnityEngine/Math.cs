@@ -46,6 +46,7 @@ namespace UnityEngine {
 
 	public static class Mathf {
 		public static float Min(float a, float b) => Math.Min(a, b);
+		public static float Max(float a, float b) => Math.Max(a, b);
 	}
 
 	public static class Random {
