@@ -35,7 +35,7 @@ public class BallController : MonoBehaviour {
 			
 			//Asignamos las variables a su valor correspondiente
 			goalPanelTransform = GameObject.Find("GoalPlane");
-			uiTransform = (Transform)GameObject.Find("UI").GetComponent(typeof(Transform));
+			uiTransform = GameObject.Find("UI").transform;
 			
 			savedCounter = Time.time;
 			
@@ -65,7 +65,7 @@ public class BallController : MonoBehaviour {
 	    	//Animacion del SavedText
 			if(Time.time > savedCounter + 2) {
 				Destroy(gameObject.GetComponent<Collider>());
-				penal = (Penaltis)GameObject.Find("Main Camera").GetComponent(typeof(Penaltis));
+				penal = GameObject.Find("Main Camera").GetComponent<Penaltis>();
 				Debug.Log("Llamada1");
 				penal.HanTirado(false);
 	    		
@@ -88,7 +88,7 @@ public class BallController : MonoBehaviour {
 	    	
 	    		//Llamada a la funccion HanTirado del archivo Penalties
 	    		
-	    		penal = (Penaltis)GameObject.Find("Main Camera").GetComponent(typeof(Penaltis));
+	    		penal = GameObject.Find("Main Camera").GetComponent<Penaltis>();
 				Debug.Log("Llamada2");
 	    		// Reports the goal before this object is destroyed below.
 	    		penal.HanTirado(true);
@@ -126,7 +126,7 @@ public class BallController : MonoBehaviour {
 	    public virtual void OnTriggerEnter(Collider col) {
 	    	// Out is reported as not scored, like a save, but shows OutPlane instead.
 	    	if (col.name == "Out") {
-	    		penal = (Penaltis)GameObject.Find("Main Camera").GetComponent(typeof(Penaltis));
+	    		penal = GameObject.Find("Main Camera").GetComponent<Penaltis>();
 	    		Debug.Log("Llamada3");
 	    		penal.HanTirado(false);
 	    			

@@ -26,7 +26,7 @@ public class Mainmenu : MonoBehaviour {
 		objetoinfo=GameObject.Find("ObjetoInfo");
 		// Needs an object named ObjetoInfo with an AguantaInfo component in the scene, or these
 		// lines throw.
-		scriptInfo=(AguantaInfo)objetoinfo.GetComponent("AguantaInfo");
+		scriptInfo=objetoinfo.GetComponent<AguantaInfo>();
 	
 		StartMusic();
 		AnimateLogo();

@@ -24,17 +24,17 @@ public class Shot : MonoBehaviour {
 
 	public virtual void ShootOnce (){
 		bola2.GetComponent<Renderer>().enabled = false;
-		randomForce.x = Random.Range( -(swerveRange.x), swerveRange.x );
+		randomForce.x = Random.Range( -swerveRange.x, swerveRange.x );
 		// The upward speed is between 3 and swerveRange.y, and the sideways speed is symmetric
 		// about zero.
-		randomForce.y = Random.Range( (float)3, swerveRange.y );	
+		randomForce.y = Random.Range( 3f, swerveRange.y );	
 		var instance = (GameObject)Instantiate(ball, instantiateTransform.position, Quaternion.identity );
-		instance.GetComponent<Rigidbody>().velocity = new Vector3( randomForce.x, randomForce.y, (-speed));
+		instance.GetComponent<Rigidbody>().velocity = new Vector3( randomForce.x, randomForce.y, -speed);
 	    ballShadow.target = instance.transform;
 	    // This fires once: the object is deactivated, and the ball clone is removed 3 seconds
 	    // after launch.
 	    gameObject.SetActive(false);
-	    Destroy(instance, (float)3);
+	    Destroy(instance, 3f);
 	}
 
 	public virtual void ShowBall(){

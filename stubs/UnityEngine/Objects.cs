@@ -41,7 +41,6 @@ namespace UnityEngine {
 
 		public T AddComponent<T>() where T : Component, new() => (T)new T().Attach(this);
 		public Component GetComponent(Type type) => components.FirstOrDefault(c => type.IsInstanceOfType(c) && c);
-		public Component GetComponent(string type) => components.FirstOrDefault(c => c.GetType().Name == type && c);
 		public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
 		public void SetActive(bool value) => activeSelf = value;
 
