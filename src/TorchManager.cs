@@ -17,7 +17,7 @@ public class TorchManager : MonoBehaviour {
 			// spot may get several or none.
 			var torchPositionId = Random.Range( 0, torchPositions.Length );
 			var position = Random.insideUnitSphere * 10;
-			var prefab = Instantiate( torches[ torchId ], torchPositions[ torchPositionId ].transform.position + position, Quaternion.identity );
+			Instantiate( torches[ torchId ], torchPositions[ torchPositionId ].transform.position + position, Quaternion.identity );
 		}
 	}
 }
