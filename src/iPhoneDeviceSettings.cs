@@ -23,7 +23,7 @@ public enum ControlState
 [System.Serializable]
 public class iPhoneDeviceSettings : MonoBehaviour {
 	/// <summary>
-	/// -1 equals SleepTimeout.NeverSleep, so the screen stays on while the app runs.
+	/// The screen stays on while the app runs.
 	/// </summary>
-	public virtual void Awake () { Screen.sleepTimeout = (-1); }
+	public virtual void Awake () { Screen.sleepTimeout = SleepTimeout.NeverSleep; }
 }
