@@ -19,7 +19,7 @@ public class BallController : MonoBehaviour {
 	
 	#region PRIVATE
 		//Variables de configuracion y casteos
-		private GameObject goalPanelTransform; //Transform del GoalPlane
+		private GameObject goalPlane; //Objeto del GoalPlane
 		private Transform uiTransform; //Transform del UI
 		
 		private float randomForce;
@@ -34,7 +34,7 @@ public class BallController : MonoBehaviour {
 		public virtual void Awake() {
 			
 			//Asignamos las variables a su valor correspondiente
-			goalPanelTransform = GameObject.Find("GoalPlane");
+			goalPlane = GameObject.Find("GoalPlane");
 			uiTransform = GameObject.Find("UI").transform;
 			
 			savedCounter = Time.time;
@@ -100,7 +100,7 @@ public class BallController : MonoBehaviour {
 	    		CameraShake.IncreaseMagnitude(2);
 	    	
 	    		//Play de la animación GOAL!
-	    		goalPanelTransform.GetComponent<Animation>().Play("animUIDynamicScale");
+	    		goalPlane.GetComponent<Animation>().Play("animUIDynamicScale");
 	    		
 	    		if(OptionsManager.isVibration) {
 	    			Handheld.Vibrate();
