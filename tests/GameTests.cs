@@ -6,9 +6,9 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// One test a job of ../shared/JOBS.md, each through the scenes and the frame loop of host/.
-public class JobTests {
-	public JobTests() {
+// The scripts at work, each test through the scenes and the frame loop of host/.
+public class GameTests {
+	public GameTests() {
 		OptionsManager.isVibration = true;
 		OptionsManager.isCountdown = false;
 		OptionsManager.isGloveCentered = false;
@@ -35,7 +35,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void Job01_KickAPenalty() {
+	public void KickAPenalty() {
 		Host.LoadPenalty();
 		var shot = Find<Shot>("Shooter");
 		var spot = shot.instantiateTransform.GetComponent<Renderer>();
@@ -64,7 +64,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void Job02_BallFlightSwervesLessEachStepAndSpins() {
+	public void BallFlightSwervesLessEachStepAndSpins() {
 		Host.LoadPenalty();
 		var ball = Ball().GetComponent<Rigidbody>();
 		float first = ball.velocity.x;
@@ -77,7 +77,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void Job03_GoalIsReportedOnce() {
+	public void GoalIsReportedOnce() {
 		int goles = Penaltis.goles, paradas = Penaltis.paradas;
 		var output = Output(() => Host.Penalty("goal"));
 		Assert.Equal((goles + 1, paradas), (Penaltis.goles, Penaltis.paradas));
@@ -94,7 +94,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void Job04_SaveByTheGloveOrByTheTimeout() {
+	public void SaveByTheGloveOrByTheTimeout() {
 		Host.LoadPenalty();
 		var ball = Ball();
 		GameObject.Find("Shooter").SetActive(false);
@@ -114,7 +114,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void Job05_Out() {
+	public void OutCountsAsNotScored() {
 		int paradas = Penaltis.paradas;
 		Host.Penalty("out");
 		Assert.Equal(paradas + 1, Penaltis.paradas);
@@ -122,7 +122,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void Job06_GroundBounce() {
+	public void GroundBounce() {
 		Host.LoadPenalty();
 		var ball = Ball();
 		var audio = ball.GetComponent<AudioSource>();
@@ -134,7 +134,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void Job07_PenaltyTally() {
+	public void PenaltyTally() {
 		Host.LoadPenalty();
 		var penaltis = Find<Penaltis>("Main Camera");
 		int goles = Penaltis.goles, paradas = Penaltis.paradas;
@@ -143,7 +143,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void Job08_GlassCrackRemovesItself() {
+	public void GlassCrackRemovesItself() {
 		Host.LoadPenalty();
 		var prefab = Find<Shot>("Shooter").ball.GetComponent<BallController>().glassCrack[0];
 		var crack = (GameObject)UnityEngine.Object.Instantiate(prefab, Vector3.forward, Quaternion.identity);
@@ -154,7 +154,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void Job09_CountdownOnAndOff() {
+	public void CountdownOnAndOff() {
 		OptionsManager.isCountdown = true;
 		CountdownMethods.isDone = false;
 		Host.LoadPenalty();
@@ -181,7 +181,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void Job10_GlovesFollowTheTouchAboveTheLimit() {
+	public void GlovesFollowTheTouchAboveTheLimit() {
 		Host.LoadPenalty();
 		Host.Step();
 		var gloves = Find<GloveControls>("Gloves");
@@ -208,7 +208,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void Job11_ShadowFollowsTheBallAndHidesWithoutIt() {
+	public void ShadowFollowsTheBallAndHidesWithoutIt() {
 		Host.LoadPenalty();
 		var shadow = Find<FollowTarget>("BallShadow");
 		var ball = new GameObject("Ball(Clone)");
@@ -222,7 +222,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void Job12_CameraShakeIsCappedDecaysAndFollowsTheMenuCamera() {
+	public void CameraShakeIsCappedDecaysAndFollowsTheMenuCamera() {
 		Host.LoadPenalty();
 		Host.Step();
 		var camera = GameObject.Find("Main Camera").transform;
@@ -251,7 +251,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void Job13_FlagsStepThroughTheTexturesAndWrap() {
+	public void FlagsStepThroughTheTexturesAndWrap() {
 		Host.LoadPenalty();
 		var flags = GameObject.FindGameObjectsWithTag("Flag").Select(f => f.GetComponent<Renderer>().sharedMaterial).Distinct().Single();
 		var seen = new System.Collections.Generic.List<Texture>();
@@ -264,7 +264,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void Job14_OneTorchNearASpotForEachSpot() {
+	public void OneTorchNearASpotForEachSpot() {
 		Host.LoadPenalty();
 		Host.Step();
 		var spots = GameObject.FindGameObjectsWithTag("TorchPosition").Select(s => s.transform.position).ToArray();
@@ -274,7 +274,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void Job15_MainMenu() {
+	public void MainMenu() {
 		Host.LoadMenu();
 		var output = Output(() => Host.Run(1.4f));
 		Assert.Contains("MenuCamera plays musicaMenu", output);
@@ -307,7 +307,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void Job16_OptionsButtonsShowTheChoice() {
+	public void OptionsButtonsShowTheChoice() {
 		Host.LoadOptions();
 		Host.Step();
 		var options = Find<OptionsManager>("OptionsManager");
@@ -320,7 +320,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void Job17_TimeSpeedKeysOnlyInTheEditor() {
+	public void TimeSpeedKeysOnlyInTheEditor() {
 		Host.LoadPenalty();
 		void Key(KeyCode key) {
 			Input.keyDown = key;
@@ -340,7 +340,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void Job18_ScreenStaysOn() {
+	public void ScreenStaysOn() {
 		Screen.sleepTimeout = 0;
 		Host.LoadPenalty();
 		Host.Step();
