@@ -48,7 +48,7 @@ public class Mainmenu : MonoBehaviour {
 		// Buttons are found by a raycast of up to 10 units from UICamera and matched by object
 		// name, so renaming a button breaks it. This runs every frame the button is held.
 		if (Input.GetMouseButton(0)) {
-			RaycastHit hit=new RaycastHit();
+			RaycastHit hit;
 			Ray ray = UICamera.ScreenPointToRay(Input.mousePosition);
 
 			if (Physics.Raycast(ray, out hit, 10)) {
