@@ -40,8 +40,7 @@ namespace UnityEngine {
 		}
 
 		public T AddComponent<T>() where T : Component, new() => (T)new T().Attach(this);
-		public Component GetComponent(Type type) => components.FirstOrDefault(c => type.IsInstanceOfType(c) && c);
-		public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
+		public T GetComponent<T>() => (T)(object)components.FirstOrDefault(c => c is T && c);
 		public void SetActive(bool value) => activeSelf = value;
 
 		static IEnumerable<GameObject> Live => scene.Where(g => g && g.activeSelf);
